@@ -64,7 +64,7 @@ public class SnakeManager : MonoBehaviour
 		Player.position = GetUniquePosition();
 		if (Player.position.sqrMagnitude > 0f)
 		{
-			Player.TargetForward = (Player.ForwardAngle = Mathf.Atan2(-Player.position.y, -Player.position.x) * 180f / (float)Math.PI);
+			Player.TargetForward = (Player.ForwardAngle = Mathf.Atan2(50f - Player.position.y, 50f - Player.position.x) * 180f / (float)Math.PI);
 		}
 		Player.SetName(name);
 		Player.IsPlayer = true;
