@@ -440,6 +440,7 @@ public class SnakeManager : MonoBehaviour
 				MySmartJoystick.OnPlayerDeath();
 				MenuManagerScript.FinalScore = Player.SnakePoint;
 				LeaderboardManager.SubmitScore(Player.SnakePoint);
+				LeaderboardManager.TryUnlockAchievementsPoints(Player.SnakePoint);
 				string key = "__A_A_G_";
 				int deathCount = PlayerPrefs.GetInt(key, 0);
 				deathCount++;
