@@ -28,7 +28,7 @@ namespace UnityEngine
 		/// <summary>Drops every object and resets time, input, the log and the random seed.</summary>
 		public static void LoadScene(int seed)
 		{
-			foreach (GameObject o in objects) o.destroyed = true;
+			foreach (GameObject o in objects.ToArray()) MarkDestroyed(o);
 			objects.Clear();
 			behaviours.Clear();
 			coroutines.Clear();
