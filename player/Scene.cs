@@ -85,7 +85,7 @@ public partial class Scene
 		camera.transform.position = new Vector3(50, 50, -10);
 
 		SharedMaterial = new Material { name = "Sprites", shader = new Shader { name = "HD" } };
-		GameObject managers = Make("Managers");
+		GameObject managers = Make("SnakeManager");
 		Balls = managers.AddComponent<BallsManager>();
 		SnakePiecePool pool = managers.AddComponent<SnakePiecePool>();
 		AntennaManager antennas = managers.AddComponent<AntennaManager>();

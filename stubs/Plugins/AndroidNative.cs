@@ -25,10 +25,15 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
 	public event Action OnInterstitialLoaded;
 	public event Action OnInterstitialClosed;
 	bool loading, loaded, showing;
+	int calledIn;
 
 	public void Init(string bannerId, string interstitialId) => Debug.Log("AdMob: init " + interstitialId);
 
-	public void LoadInterstitialAd() => loading = true;
+	public void LoadInterstitialAd()
+	{
+		loading = true;
+		calledIn = Time.frameCount;
+	}
 
 	public void ShowInterstitialAd()
 	{
@@ -39,11 +44,13 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
 		}
 		loaded = false;
 		showing = true;
+		calledIn = Time.frameCount;
 		Debug.Log("AdMob: interstitial shown");
 	}
 
 	void Update()
 	{
+		if (Time.frameCount == calledIn) return;
 		if (showing)
 		{
 			showing = false;

@@ -46,6 +46,7 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
+			Time.frameCount++;
 			Time.deltaTime = Time.timeScale / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
 			Time.timeSinceLevelLoad += Time.deltaTime;
 			behaviours.RemoveAll(b => b.destroyed);
@@ -176,6 +177,7 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get; internal set; } = 1f / 60;
 		public static float timeSinceLevelLoad { get; internal set; }
+		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1;
 	}
 
