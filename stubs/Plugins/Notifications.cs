@@ -29,7 +29,7 @@ public class NotificationService
 public class NotificationParams
 {
 	public int Id;
-	public string Ticker, Title, Message, SmallIcon, LargeIconPath;
+	public string Title, Message, LargeIconPath;
 	public bool Vibrate, Sound;
 	public long DelayInSeconds;
 	public Color NewIconStyleColor;
@@ -38,9 +38,7 @@ public class NotificationParams
 	public NotificationParams(int id, string ticker, string title, string message, string smallIcon)
 	{
 		Id = id;
-		Ticker = ticker;
 		Title = title;
 		Message = message;
-		SmallIcon = smallIcon;
 	}
 }

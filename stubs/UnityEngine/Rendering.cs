@@ -46,7 +46,7 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { RGB24 = 3 }
 
 	public class Texture2D : Object
 	{
@@ -77,7 +77,6 @@ namespace UnityEngine
 
 		public byte[] EncodeToPNG()
 		{
-			int channels = format == TextureFormat.RGB24 ? 3 : 4;
 			MemoryStream raw = new MemoryStream();
 			for (int y = height - 1; y >= 0; y--)
 			{
@@ -85,7 +84,7 @@ namespace UnityEngine
 				for (int x = 0; x < width; x++)
 				{
 					Color32 c = pixels[y * width + x];
-					raw.Write(new[] { c.r, c.g, c.b, c.a }, 0, channels);
+					raw.Write(new[] { c.r, c.g, c.b }, 0, 3);
 				}
 			}
 			MemoryStream data = new MemoryStream();
@@ -96,7 +95,7 @@ namespace UnityEngine
 			BigEndian(header, 0, (uint)width);
 			BigEndian(header, 4, (uint)height);
 			header[8] = 8;
-			header[9] = (byte)(channels == 3 ? 2 : 6);
+			header[9] = 2;
 			Chunk(png, "IHDR", header);
 			Chunk(png, "IDAT", data.ToArray());
 			Chunk(png, "IEND", new byte[0]);

@@ -37,8 +37,8 @@ namespace UnityEngine.UI
 {
 	public class VertexHelper
 	{
-		public int currentVertCount { get; private set; }
-		public void Clear() => currentVertCount = 0;
+		/// <summary>Nothing renders here, so there is no mesh to empty.</summary>
+		public void Clear() { }
 	}
 
 	public abstract class Graphic : MonoBehaviour

@@ -64,6 +64,7 @@ namespace uCP
 	{
 		public Color[] colors = { Color.white, Color.white, Color.white, Color.white };
 
-		public void UpdateColors() => color = colors[0];
+		/// <summary>Would redraw the corners; the colours are kept in colors.</summary>
+		public void UpdateColors() { }
 	}
 }
