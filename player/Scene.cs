@@ -160,7 +160,7 @@ public partial class Scene
 		Menu = menu.AddComponent<MenuManagerScript>();
 		Menu.cgMenu = menu.AddComponent<CanvasGroup>();
 		Fields["Name"] = Menu.SnakeNameInput = Add<InputField>("NameInput", menu, true);
-		Label("Title", menu, "crawl").gameObject.AddComponent<UIScale>();
+		Label("Title", menu, "Title").gameObject.AddComponent<UIScale>();
 		Menu.FinalScoreTextBox = Label("FinalScore", menu);
 		leaderboard.LeaderboardButton = Make("LeaderboardButton", menu, true);
 		leaderboard.AchievementButton = Make("AchievementButton", menu, true);
@@ -204,7 +204,7 @@ public partial class Scene
 
 		Share = Add<ShareImageButton>("ShareButton", game, true);
 		Share.GGControls = controls;
-		Share.GGCrawlIOText = Label("CrawlIOText", game, "crawl.io").gameObject;
+		Share.GGCrawlIOText = Label("ShareLabel", game, "Title").gameObject;
 		Share.GGCrawlIOText.SetActive(false);
 		Share.SwitchButton = GameSwitch.gameObject;
 		Share.MyOffset = Share.gameObject.AddComponent<UIPosOffset>();

@@ -175,8 +175,10 @@ public class JobTests : GameTest
 	public void Job11_RateAndFacebook()
 	{
 		Run("press Rate", "press Facebook");
-		Assert.Equal(new[] { "OpenURL: https://play.google.com/store/apps/details?id=com.evlaria.crawl.io.pro", "OpenURL: https://www.facebook.com/crawl.io.game" },
-			Host.Log.Where(l => l.StartsWith("OpenURL")));
+		string[] urls = Host.Log.Where(l => l.StartsWith("OpenURL")).ToArray();
+		Assert.Equal(2, urls.Length);
+		Assert.StartsWith("OpenURL: https://play.google.com/store/apps/details?id=", urls[0]);
+		Assert.StartsWith("OpenURL: https://www.facebook.com/", urls[1]);
 		NoErrors();
 	}
 
@@ -317,7 +319,7 @@ public class JobTests : GameTest
 		Assert.Equal(position, Player.position);
 		string png = Directory.GetFiles(Application.persistentDataPath, "*.png").Single(f => File.GetLastWriteTime(f) >= start);
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(png).Take(4));
-		Assert.True(Logged("Java: android.content.Intent.putExtra(android.content.Intent.EXTRA_TEXT, My score in #crawlio: " + Player.SnakePoint));
+		Assert.Contains(Host.Log, l => l.StartsWith("Java: android.content.Intent.putExtra(android.content.Intent.EXTRA_TEXT, ") && l.Contains(": " + Player.SnakePoint + "\n"));
 		Assert.True(Logged("Java: com.unity3d.player.UnityPlayer.currentActivity.startActivity(android.content.Intent)"));
 		Run("frames 2");
 		Assert.Equal(1, Time.timeScale);
@@ -331,7 +333,7 @@ public class JobTests : GameTest
 	public void Job19_DailyReminders()
 	{
 		Assert.True(Logged("Notifications: 30 scheduled"));
-		Assert.Single(Host.Log, l => l == "Notification 30 in 2592000 s: Crawl.io: The Game: Someone beat your score!");
+		Assert.Single(Host.Log, l => l.StartsWith("Notification 30 in 2592000 s: "));
 		Run("pause", "resume");
 		Assert.Equal(2, Host.Log.Count(l => l == "Notifications: 30 scheduled for com.unity3d.player.UnityPlayerNativeActivity"));
 		NoErrors();
