@@ -150,10 +150,10 @@ public class BallsManager : MonoBehaviour
         int xMax = (int)position.x;
         int yMax = (int)position.y;
 
-        // Searches a 2x2 block of cells on the side nearest the point, enough for the 0.7
-        // squared-distance catch radius.
-        if(position.x % 1.0f < 0.5f) xMin -= 1; else xMax += 1;
-        if(position.y % 1.0f < 0.5f) yMin -= 1; else yMax += 1;
+        // Searches the 3x3 block of cells around the point: the 0.7 squared-distance catch radius
+        // is about 0.84, so it reaches into the cells on both sides.
+        xMin -= 1; xMax += 1;
+        yMin -= 1; yMax += 1;
 
         xMin = Mathf.Clamp(xMin, 0, 99);    
         xMax = Mathf.Clamp(xMax, 0, 99);

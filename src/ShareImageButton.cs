@@ -84,35 +84,45 @@ public class ShareImageButton : MonoBehaviour
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
 
-        // Reads the full screen after rendering; ReadPixels only works from WaitForEndOfFrame
-        // onwards.
-        Texture2D tex = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
-        tex.ReadPixels( new Rect(0, 0, Screen.width, Screen.height), 0, 0);
-        tex.Apply();
-        // The timestamp to the second names the file, so two shares within the same second write
-        // the same path.
-        string path = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
-
-        byte[] bytes = tex.EncodeToPNG();
-        System.IO.File.WriteAllBytes(path, bytes);
-        
-        // send the Intent with the screenshot
-        if(!Application.isEditor)
+        // A failed write or share is logged and the layout is still restored below, so the game
+        // is not left frozen.
+        try
         {
-            AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
-            AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
-            intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
+            // Reads the full screen after rendering; ReadPixels only works from WaitForEndOfFrame
+            // onwards.
+            Texture2D tex = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+            tex.ReadPixels( new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+            tex.Apply();
+            // The timestamp to the second names the file, so two shares within the same second write
+            // the same path.
+            string path = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
+
+            byte[] bytes = tex.EncodeToPNG();
+            Destroy(tex);
+            System.IO.File.WriteAllBytes(path, bytes);
+        
+            // send the Intent with the screenshot
+            if(!Application.isEditor)
+            {
+                AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
+                AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
+                intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
             
-            AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + path);
-            intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
-            intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), shareText + MenuManagerScript.CurrentScore + gameLink);
-            intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), subject);
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
-            AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+                AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+                AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + path);
+                intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
+                intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), shareText + MenuManagerScript.CurrentScore + gameLink);
+                intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), subject);
+                intentObject.Call<AndroidJavaObject>("setType", "image/png");
+                AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
             
-            currentActivity.Call("startActivity", intentObject);
+                currentActivity.Call("startActivity", intentObject);
+            }
+        }
+        catch (System.Exception e)
+        {
+            Debug.LogException(e);
         }
         
         // Waits two frames after sending before restoring the UI so the share is not issued

@@ -66,6 +66,7 @@ public class SimpleModManager : MonoBehaviour
             // Opening jumps straight to full height rather than animating; the Update lerp then
             // ends at once because startS is reset below.
             MaskTransform.sizeDelta = new Vector2(Width, targetS);
+            startS = targetS;
             MaskTransform.gameObject.SetActive(true);
         }
         else

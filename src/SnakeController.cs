@@ -242,9 +242,9 @@ public class SnakeController : MonoBehaviour
 	{
 		if (enabled == true)
 		{
-			// The upper bound of Random.Range with ints is exclusive, so the last sprite in the
-			// list is never chosen.
-			snakeMask.sprite = snakeManager.emojiSprites[UnityEngine.Random.Range(0, snakeManager.emojiSprites.Count - 1)]; 
+			// The upper bound of Random.Range with ints is exclusive, so any sprite in the list can
+			// be chosen.
+			snakeMask.sprite = snakeManager.emojiSprites[UnityEngine.Random.Range(0, snakeManager.emojiSprites.Count)]; 
 		}
 		else
 		{

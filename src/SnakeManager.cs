@@ -323,7 +323,8 @@ public class SnakeManager : MonoBehaviour
 			// Lets an opponent make at most one avoidance turn per frame, however many bodies it
 			// is near.
 			snake.aiTurnOnce = false;
-			for (int j = AllPlayers.Count - 1; j >= 0; j--)
+			// A snake that died against one body is not tested against the others.
+			for (int j = AllPlayers.Count - 1; j >= 0 && !snake.IsDead; j--)
 			{
 				SnakeController other = AllPlayers[j];
 				if (other.IsDead || i == j)

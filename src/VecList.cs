@@ -49,6 +49,8 @@ public class VecList
         {
             first = first.next;
         }
+        // Drops the link back to the removed nodes so they can be collected.
+        if (first != null) first.prev = null;
     }
 
     public class VecNode

@@ -327,6 +327,13 @@ public class JobTests : GameTest
 		Assert.False(S.Share.GGCrawlIOText.activeSelf);
 		File.Delete(png);
 		NoErrors();
+		string[] blocked = Enumerable.Range(0, 5).Select(i => Path.Combine(Application.persistentDataPath, DateTime.Now.AddSeconds(i).ToString("yyyy-MM-dd-HHmmss") + ".png")).ToArray();
+		Array.ForEach(blocked, p => Directory.CreateDirectory(p));
+		Run("press Share", "frames 4");
+		Array.ForEach(blocked, p => Directory.Delete(p));
+		Assert.Equal(1, Host.ErrorCount);
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(Vector2.zero, S.Share.GGControls.GetComponent<RectTransform>().anchoredPosition);
 	}
 
 	[Fact]

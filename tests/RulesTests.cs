@@ -124,6 +124,7 @@ public class RulesTests : GameTest
 		Assert.InRange((s.GoodPositionCount - 1) * size, s.SnakeLength, s.SnakeLength + size);
 		Assert.Equal(2, trail.Count);
 		Assert.Same(trail.end, trail.first.next);
+		Assert.Null(trail.first.prev);
 		Assert.Equal(0, (trail.end.data - s.position).magnitude, 4);
 		Assert.True((trail.first.data - s.position).magnitude > s.SnakeLength);
 	}
@@ -245,13 +246,13 @@ public class RulesTests : GameTest
 		Assert.True(Deaths.Count(p => p.MyPosition.x == 1 && p.MyPosition.y == 1) >= 3);
 	}
 
-	// GetFood: takes the pellets within the catch radius from the 2x2 cells nearest the point, and only those.
+	// GetFood: takes the pellets within the catch radius from the 3x3 cells around the point, and only those.
 	[Fact]
 	public void FoodIsTakenWithinTheRadiusFromTheNearestCells()
 	{
 		Sweep(47, 47, 54, 54);
 		SnakeController s = Manager.AllPlayers[0];
-		Vector2[] taken = { V(50.7f, 50.3f), V(49.4f, 50.3f), V(49.6f, 49.8f) }, left = { V(51, 50.3f), V(50.2f, 51.1f), V(50.2f, 49.45f) };
+		Vector2[] taken = { V(50.7f, 50.3f), V(49.4f, 50.3f), V(49.6f, 49.8f), V(51, 50.3f), V(50.2f, 51.1f) }, left = { V(51.1f, 50.3f), V(50.2f, 49.45f) };
 		foreach (Vector2 q in taken.Concat(left))
 			BallsManager.SpawnDash(s, q);
 		BallState[] pellets = taken.Select(At).ToArray();

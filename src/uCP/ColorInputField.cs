@@ -53,7 +53,14 @@ namespace uCP
 			// Empty text leaves the colour unchanged.
 			if (!String.IsNullOrEmpty(s))
 			{
-				float value = Convert.ToSingle(s);
+				float value;
+				// Text that is not a number leaves it unchanged too, and the field shows the value
+				// again.
+				if (!float.TryParse(s, out value))
+				{
+					UpdateUI(colorPicker.hsv);
+					return;
+				}
 				// Hue is read as 0 to 359 and the other axes as 0 to 255; for example, 180 becomes
 				// about 0.501 and 51 becomes 0.2. Out-of-range input is clamped.
 				if (Property == ColorAxis.Hue)
