@@ -14,38 +14,38 @@ public class LeaderboardHUD : MonoBehaviour {
     public Text text3;
 
     private int[] ids = new int[10];
-    private int[] scs = new int[10];
-    private string[] s_s1 = new string[10];
-    private string[] s_s2 = new string[10];
-    private string[] s_s3 = new string[10];
-    private bool[] u = new bool[10];
+    private int[] scores = new int[10];
+    private string[] rankLines = new string[10];
+    private string[] nameLines = new string[10];
+    private string[] scoreLines = new string[10];
+    private bool[] changed = new bool[10];
     
     public void UpdateHud(SnakeManager manager)
     {
-        List<SnakeController> pls = manager.AllPlayers;
+        List<SnakeController> players = manager.AllPlayers;
 
-        SortByHighest(pls);
+        SortByHighest(players);
 
         // The cache is resized whenever fewer than ten players exist. Resizing zeroes the ids, so
         // every row redraws on the next pass.
-        int Count = Mathf.Min(pls.Count, 10);
-        if (Count != ids.Length)
+        int count = Mathf.Min(players.Count, 10);
+        if (count != ids.Length)
         {
-            ids = new int[Count];
-            scs = new int[Count];
-            s_s1 = new string[Count];
-            s_s2 = new string[Count];
-            s_s3 = new string[Count];
-            u = new bool[Count];
+            ids = new int[count];
+            scores = new int[count];
+            rankLines = new string[count];
+            nameLines = new string[count];
+            scoreLines = new string[count];
+            changed = new bool[count];
         }
 
-        bool flag_1 = false;
-        bool flag_2 = false;
-        bool flag_3 = false;
+        bool rankChanged = false;
+        bool nameChanged = false;
+        bool scoreChanged = false;
 
-        for (int i = 0; i < Count; i++)
+        for (int i = 0; i < count; i++)
         {
-            SnakeController controller = pls[i];
+            SnakeController controller = players[i];
             int id = controller.SnakeID;
             int score = controller.SnakePoint;
 
@@ -54,76 +54,76 @@ public class LeaderboardHUD : MonoBehaviour {
             if (id != ids[i])
             {
                 ids[i] = id;
-                scs[i] = score;
+                scores[i] = score;
 
-                flag_1 = true;
-                flag_2 = true;
-                flag_3 = true;
-                u[i] = true;
+                rankChanged = true;
+                nameChanged = true;
+                scoreChanged = true;
+                changed[i] = true;
             }
-            else if (score != scs[i])
+            else if (score != scores[i])
             {
-                scs[i] = score;
-                flag_3 = true;
-                u[i] = true;
+                scores[i] = score;
+                scoreChanged = true;
+                changed[i] = true;
             }
             else
             {
-                u[i] = false;
+                changed[i] = false;
             }
         }
 
-        if (flag_1 || flag_2 || flag_3)
+        if (rankChanged || nameChanged || scoreChanged)
         {
-            for (int i = 0; i < Count; i++)
+            for (int i = 0; i < count; i++)
             {
-                if (u[i])
+                if (changed[i])
                 {
-                    SnakeController controller = pls[i];
+                    SnakeController controller = players[i];
                     string startText = "<color=#" + controller.colorHex + ">";
                     // No newline after the tenth row, so the text ends without a trailing empty
                     // line.
                     string endText = "</color>" + (i < 9 ? "\n" : string.Empty);
-                    if (flag_1)
+                    if (rankChanged)
                     {
-                        s_s1[i] = startText + "#" + (i + 1) + endText;
+                        rankLines[i] = startText + "#" + (i + 1) + endText;
                     }
 
-                    if (flag_2)
+                    if (nameChanged)
                     {
-                        s_s2[i] = startText + controller.SnakeName + endText;
+                        nameLines[i] = startText + controller.SnakeName + endText;
                     }
 
-                    if (flag_3)
+                    if (scoreChanged)
                     {
-                        s_s3[i] = startText + controller.SnakePoint + endText;
+                        scoreLines[i] = startText + controller.SnakePoint + endText;
                     }
                 }
             }
 
-            if (flag_1)
+            if (rankChanged)
             {
-                AddText(text1, ref s_s1);
+                AddText(text1, ref rankLines);
             }
 
-            if (flag_2)
+            if (nameChanged)
             {
-                AddText(text2, ref s_s2);
+                AddText(text2, ref nameLines);
             }
 
-            if (flag_3)
+            if (scoreChanged)
             {
-                AddText(text3, ref s_s3);
+                AddText(text3, ref scoreLines);
             }
         }
     }
 
-    private void AddText(Text t, ref string[] ss)
+    private void AddText(Text t, ref string[] lines)
     {
         StringBuilder sb = new StringBuilder();
-        for (int i = 0; i < ss.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
-            sb.Append(ss[i]);
+            sb.Append(lines[i]);
         }
 
         t.text = sb.ToString();
