@@ -52,7 +52,7 @@ public class CanvasEdit : MonoBehaviour
 			ColorButton colorButton = Object.Instantiate<ColorButton>(this.colorButtonPrefab);
 			colorButton.transform.SetParent(this.colorButtonPrefab.transform.parent);
 			// Stacks the five buttons 80 units apart from y=160 down: 160, 80, 0, -80, -160.
-			colorButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(-80f, (float)(160 - 80 * i));
+			colorButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(-80f, 160 - 80 * i);
 			colorButton.transform.localScale = Vector3.one;
 			colorButton.id = i;
 			this.ColorButtons.Add(colorButton);
@@ -73,8 +73,8 @@ public class CanvasEdit : MonoBehaviour
 			HSBColor hsbcolor = HSBColor.FromColor(this.RandomButtonColor.color);
 			// The modulo keeps the hue in [0,1), so 0.95 + 0.1 wraps to 0.05.
 			hsbcolor.h = (hsbcolor.h + Time.deltaTime * 0.2f) % 1f;
-			Color color;
-			this.RandomButtonColor.color = (color = hsbcolor.ToColor());
+			Color color = hsbcolor.ToColor();
+			this.RandomButtonColor.color = color;
 			if (this.MySnakeManager.PreviewSnake != null)
 			{
 				this.MySnakeManager.PreviewSnake.colourPattern.Clear();
@@ -85,19 +85,19 @@ public class CanvasEdit : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Random.Range with ints excludes the upper bound, so num is -1..4. Both -1 and 0 fall through
+	/// Random.Range with ints excludes the upper bound, so option is -1..4. Both -1 and 0 fall through
 	/// to a cleared pattern, which makes a plain snake twice as likely as any single preset.
 	/// Indices above 4 are never picked.
 	/// </summary>
 	public void LoadRandomOption(SnakeController controller)
 	{
-		int num = Random.Range(-1, 5);
-		if (num > 0)
+		int option = Random.Range(-1, 5);
+		if (option > 0)
 		{
 			// One hue offset for the whole snake, so every slot shifts together and the preset's
 			// colour relations are kept.
 			float amt = Random.Range(0f, 1f);
-			List<ButtonColorOption.ColorInfo> defaultColors = this.optionButtons[num].GetDefaultColors();
+			List<ButtonColorOption.ColorInfo> defaultColors = this.optionButtons[option].GetDefaultColors();
 			for (int i = 0; i < defaultColors.Count; i++)
 			{
 				Color color = this.ShiftColor(defaultColors[i].color, amt);
@@ -120,15 +120,14 @@ public class CanvasEdit : MonoBehaviour
 	/// </summary>
 	private string ColorToHex(Color32 color)
 	{
-		string text = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-		return text;
+		return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
 	}
 
 	private Color ShiftColor(Color og, float amt)
 	{
-		HSBColor hsbcolor = new HSBColor((og));
+		HSBColor hsbcolor = new HSBColor(og);
 		hsbcolor.h = (hsbcolor.h + amt) % 1f;
-		return (hsbcolor.ToColor());
+		return hsbcolor.ToColor();
 	}
 
 	/// <summary>
@@ -137,11 +136,11 @@ public class CanvasEdit : MonoBehaviour
 	/// </summary>
 	public void LoadCurrentOption(SnakeController controller)
 	{
-		int num = PlayerPrefs.GetInt("option_id", 0);
-		num = Mathf.Clamp(num, 0, this.optionButtons.Length - 1);
-		if (num > 0)
+		int option = PlayerPrefs.GetInt("option_id", 0);
+		option = Mathf.Clamp(option, 0, this.optionButtons.Length - 1);
+		if (option > 0)
 		{
-			List<ButtonColorOption.ColorInfo> colors = this.optionButtons[num].GetColors();
+			List<ButtonColorOption.ColorInfo> colors = this.optionButtons[option].GetColors();
 			for (int i = 0; i < colors.Count; i++)
 			{
 				for (int j = 0; j < colors[i].amount; j++)
@@ -164,9 +163,9 @@ public class CanvasEdit : MonoBehaviour
 		// -1 tells OptionPressed not to save, so opening the screen cannot overwrite a preset with
 		// whatever is left in colours.
 		this.CurrentOption = -1;
-		int num = PlayerPrefs.GetInt("option_id", 0);
-		num = Mathf.Clamp(num, 0, this.optionButtons.Length - 1);
-		this.OptionPressed(num);
+		int option = PlayerPrefs.GetInt("option_id", 0);
+		option = Mathf.Clamp(option, 0, this.optionButtons.Length - 1);
+		this.OptionPressed(option);
 		this.myColorPicker.gameObject.SetActive(false);
 		this.UpdateAntennaRenderer();
 	}
@@ -299,20 +298,17 @@ public class CanvasEdit : MonoBehaviour
 	/// </summary>
 	private Color HexToColor(string hex)
 	{
-		Color color;
 		try
 		{
 			byte r = byte.Parse(hex.Substring(0, 2), NumberStyles.HexNumber);
 			byte g = byte.Parse(hex.Substring(2, 2), NumberStyles.HexNumber);
 			byte b = byte.Parse(hex.Substring(4, 2), NumberStyles.HexNumber);
-			color = new Color32(r, g, b, byte.MaxValue);
-			return color;
+			return new Color32(r, g, b, byte.MaxValue);
 		}
 		catch (System.Exception)
 		{
 		}
-		color = new Color32(0, byte.MaxValue, byte.MaxValue, byte.MaxValue);
-		return color;
+		return new Color32(0, byte.MaxValue, byte.MaxValue, byte.MaxValue);
 	}
 
 	private void SaveInfo()
@@ -327,17 +323,17 @@ public class CanvasEdit : MonoBehaviour
 	{
 		// Steps by dir and wraps both ways, so going back from 0 lands on the last antenna and
 		// going forward from the last lands on 0.
-		int num = this.GetSaveAntennaID() + dir;
-		int num2 = this.MyAntennaManager.AllAntenna.Length;
-		if (num < 0)
+		int antennaID = this.GetSaveAntennaID() + dir;
+		int antennaCount = this.MyAntennaManager.AllAntenna.Length;
+		if (antennaID < 0)
 		{
-			num = num2 - 1;
+			antennaID = antennaCount - 1;
 		}
-		else if (num >= num2)
+		else if (antennaID >= antennaCount)
 		{
-			num = 0;
+			antennaID = 0;
 		}
-		PlayerPrefs.SetInt("_AntennaID", num);
+		PlayerPrefs.SetInt("_AntennaID", antennaID);
 		this.UpdateAntennaRenderer();
 	}
 
