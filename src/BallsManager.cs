@@ -78,7 +78,7 @@ public class BallsManager : MonoBehaviour
     public static Bounds OrthographicBounds()
     {
         Camera camera = Camera.main;
-        float screenAspect = (float)Screen.width / (float)Screen.height;
+        float screenAspect = (float)Screen.width / Screen.height;
         float cameraHeight = camera.orthographicSize * 2;
         Bounds bounds = new Bounds(camera.transform.position, new Vector3(cameraHeight * screenAspect, cameraHeight, 0));
         return bounds;

@@ -27,9 +27,7 @@ public class CanvasJoystick : MonoBehaviour {
 		Reset();
 	}
 	
-	void UpdateJoystickRenderer(PointerEventData data) {
-		PointerEventData pointer = data;
-		
+	void UpdateJoystickRenderer(PointerEventData pointer) {
 		Vector2 newPosition = pointer.position;
 		
 		Vector2 anchoredPosition = buttonBack.transform.position;//Not really, but close enough.

@@ -805,8 +805,6 @@ public class SnakeController : MonoBehaviour
 					if (ButtonQuality.EnabledHD() == false)
 						hsbColor.a = 0.5f;
 
-					float hsb_savedSat = hsbColor.s;
-
 					int pos = -1;
 					int max = colourPattern.Count;
 
@@ -889,8 +887,6 @@ public class SnakeController : MonoBehaviour
 
 					if (ButtonQuality.EnabledHD() == false)
 						hsbColor.a = 0.3f;
-
-					float hsb_savedSat = hsbColor.s;
 
 					//custom positions for maximum effect :D
 					for (int i = GoodPositionCount - 1; i >= 0; i--)

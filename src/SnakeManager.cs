@@ -64,7 +64,7 @@ public class SnakeManager : MonoBehaviour
 		Player.position = GetUniquePosition();
 		if (Player.position.sqrMagnitude > 0f)
 		{
-			Player.TargetForward = (Player.ForwardAngle = Mathf.Atan2(50f - Player.position.y, 50f - Player.position.x) * 180f / (float)Math.PI);
+			Player.TargetForward = Player.ForwardAngle = Mathf.Atan2(50f - Player.position.y, 50f - Player.position.x) * 180f / Mathf.PI;
 		}
 		Player.SetName(name);
 		Player.IsPlayer = true;
@@ -100,7 +100,7 @@ public class SnakeManager : MonoBehaviour
 		snakeController.position = GetUniquePositionAI();
 		snakeController.SnakePoint = UnityEngine.Random.Range(10, max);
 		MySimpleModManager.ApplySimpleMod(snakeController);
-		snakeController.TargetForward = (snakeController.ForwardAngle = UnityEngine.Random.Range(0, 360));
+		snakeController.TargetForward = snakeController.ForwardAngle = UnityEngine.Random.Range(0, 360);
 		snakeController.SetName(name);
 		snakeController.Init();
 		// The range starts below zero, so some opponents get a negative antenna id as well as the
@@ -117,8 +117,8 @@ public class SnakeManager : MonoBehaviour
 		snakeController.position = new Vector2(200f, 0f);
 		snakeController.SnakePoint = 100;
 		MySimpleModManager.ApplySimpleMod(snakeController);
-		snakeController.TargetForward = (snakeController.ForwardAngle = UnityEngine.Random.Range(0, 360));
-		snakeController.SetName(base.name);
+		snakeController.TargetForward = snakeController.ForwardAngle = UnityEngine.Random.Range(0, 360);
+		snakeController.SetName(name);
 		snakeController.IsPreview = true;
 		snakeController.IsPlayer = true;
 		snakeController.Init();

@@ -31,7 +31,7 @@ public class SpriteRendererContainer
         // _InitalizationCount must not exceed the pool size, or this index runs past the array.
         for (int i = 0; i < InitalizedCount; i++)
         {
-            pool[i] = (SpriteRenderer)MonoBehaviour.Instantiate(Prefab);
+            pool[i] = MonoBehaviour.Instantiate(Prefab);
         }
     }
 
@@ -61,7 +61,7 @@ public class SpriteRendererContainer
                 PoolSize *= 2;
             }
             
-            pool[CurrentCount] = (SpriteRenderer)MonoBehaviour.Instantiate(Prefab);
+            pool[CurrentCount] = MonoBehaviour.Instantiate(Prefab);
         }
         return pool[CurrentCount++];
     }

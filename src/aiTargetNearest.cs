@@ -26,7 +26,7 @@ public class aiTargetNearest : aiBase
 		while (i >= 0)
 		{
 			SnakeController candidate = allPlayers[i];
-			if (!(candidate == snakeController))
+			if (candidate != snakeController)
 			{
 				Vector2 offset = candidate.position - snakeController.position;
 				float sqrMagnitude = offset.sqrMagnitude;
@@ -40,7 +40,7 @@ public class aiTargetNearest : aiBase
 		}
 		if (nearest != null)
 		{
-			float angle = nearest.ForwardAngle * ((float)Math.PI / 180f);
+			float angle = nearest.ForwardAngle * Mathf.Deg2Rad;
 			Vector2 forward = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
 			float radius = (nearest.SnakeScale + snakeController.SnakeScale) * 0.25f;
 			// Squaring and then rooting gives the absolute value of the radius.
